@@ -121,8 +121,9 @@ namespace aliEnd_Game
             menuStickTimer -= (float)gameTime.ElapsedGameTime.TotalSeconds;
 
             ClearInput();
-            // This reads only tilt and touch.
             UpdateTouchInput();
+            UpdateKeyboardInput();
+            UpdateGamePadInput(pPlayerIndex);
         }
 
         private void UpdateTouchInput()
@@ -190,7 +191,7 @@ namespace aliEnd_Game
 
                     // Only landscape drags fire; portrait drags and a zero Delta.X set nothing. A
                     // drag fires without checking weaponFireTimer, but it still resets the timer.
-                    case GestureType.Drag:
+                    case GestureType.FreeDrag:
 
                         if (TouchPanel.DisplayOrientation == DisplayOrientation.LandscapeLeft)
                         {

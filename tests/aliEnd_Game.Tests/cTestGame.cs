@@ -1,0 +1,74 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace aliEnd_Game.Tests
+{
+    /// <summary>
+    /// The game as the start makes it, stepped by hand at 60 frames a second; the touch screen
+    /// is touched through the same stand-in the mouse uses.
+    /// </summary>
+    public class cTestGame : Game1
+    {
+        TimeSpan m_tTotal;
+
+        public cTestGame(bool pLowMemory = false) : base(pLowMemory)
+        {
+            Microsoft.Xna.Framework.Input.Accelerometer.SetReading(Vector3.Zero);
+            RunOneFrame();
+        }
+
+        /// <summary>
+        /// Left undisposed: MonoGame shuts OpenAL down with a game, and it fails to start again
+        /// in the same process.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+        }
+
+        public void Step(int frames = 1)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                GameTime gameTime = new GameTime(m_tTotal, TimeSpan.FromSeconds(1 / 60.0));
+                m_tTotal += gameTime.ElapsedGameTime;
+                Update(gameTime);
+                Draw(gameTime);
+            }
+        }
+
+        /// <summary>
+        /// Steps until the front end shows, loading every step.
+        /// </summary>
+        public cTestGame Loaded()
+        {
+            while (m_eGameState == eGameStates.STATE_SETUP)
+                Step();
+            return this;
+        }
+
+        public void Tap(Vector2 pos)
+        {
+            cMouseTouch.Touch(TouchLocationState.Pressed, pos);
+            Step();
+            cMouseTouch.Touch(TouchLocationState.Released, pos);
+            Step();
+        }
+
+        public void Drag(Vector2 from, float dx)
+        {
+            cMouseTouch.Touch(TouchLocationState.Pressed, from);
+            Step();
+            for (int i = 1; i <= 4; i++)
+            {
+                cMouseTouch.Touch(TouchLocationState.Moved, from + new Vector2(dx * i / 4, 0));
+                Step();
+            }
+            cMouseTouch.Touch(TouchLocationState.Released, from + new Vector2(dx, 0));
+            Step();
+        }
+    }
+}
