@@ -29,5 +29,14 @@ namespace aliEnd_Game
         public const string FRONTEND_WARPBUTTON = "B  TO WARP";
         public const string FRONTEND_ABOUT = "ABOUT";
         public const string FRONTEND_LOADING = "LOADING";
+
+        /// <summary>
+        /// HUD formats for string.Format; {0} takes the value.
+        /// </summary>
+        public const string HUD_SCORE = "SCORE {0}";
+        public const string HUD_LIVES = "LIVES {0}";
+        public const string HUD_MISSILES = "MISSILES {0}";
+        public const string HUD_TIME = "TIME {0}";
+        public const string GAME_PAUSED = "PAUSED - TAP TO PLAY";
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 
@@ -48,6 +51,38 @@ namespace aliEnd_Game.Tests
             while (m_eGameState == eGameStates.STATE_SETUP)
                 Step();
             return this;
+        }
+
+        /// <summary>
+        /// Warps from the front end and steps until the player stands on the planet.
+        /// </summary>
+        public cTestGame Playing()
+        {
+            Loaded();
+            HoldKeys(Keys.Enter);
+            Step();
+            HoldKeys();
+            while (m_eGameState != eGameStates.STATE_MAIN_GAME || m_eLevelState != renderLevelStateType.playing)
+                Step();
+            return this;
+        }
+
+        /// <summary>
+        /// Holds these keys down, and no others, as SDL would report them.
+        /// </summary>
+        public void HoldKeys(params Keys[] keys)
+        {
+            List<Keys> held = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            held.Clear();
+            held.AddRange(keys);
+        }
+
+        public void PressKey(Keys key)
+        {
+            HoldKeys(key);
+            Step();
+            HoldKeys();
+            Step();
         }
 
         public void Tap(Vector2 pos)
