@@ -48,6 +48,18 @@ namespace aliEnd_Game
         /// Flashes, explosions, debris and particles: stepped and drawn until they end.
         /// </summary>
         public List<cTORVEZA_GameObject> m_lEffects = new List<cTORVEZA_GameObject>();
+        public List<cSatelliteObject> m_lSatellites = new List<cSatelliteObject>();
+        public List<cAlienObject> m_lAliens = new List<cAlienObject>();
+        public List<cInGameObject> m_lPickups = new List<cInGameObject>();
+        public List<cTextParticle> m_lTextParticles = new List<cTextParticle>();
+        /// <summary>
+        /// Aliens killed by each missile in flight, for the combo count.
+        /// </summary>
+        Dictionary<cMissileObject, int> m_dMissileKills = new Dictionary<cMissileObject, int>();
+        public int m_iAliensToDeliver;
+        public int m_iAliensKilled;
+        public float m_fSatelliteTimer;
+        Random m_rand = new Random();
 
         /// <summary>
         /// The last loading step: textures take 0 to 12 and audio 20 to 28.
@@ -63,9 +75,21 @@ namespace aliEnd_Game
         const double m_kRunFriction = 5;
         const double m_kSkidSpeed = 0.6;
         // Missiles: angular speed, launch speed upward and bounces.
-        const double m_kMissileSpeed = 2;
-        const double m_kMissileLift = 400;
+        const double m_kMissileSpeed = 3;
+        const double m_kMissileLift = 150;
         const int m_kMissileBounces = 2;
+        // A hit beyond a quarter turn from the player is a long shot, one within this a short one.
+        const double m_kLongShotAngle = Math.PI / 2;
+        const double m_kShortShotAngle = Math.PI / 12;
+        // Satellites: seconds between them, start radius, speed and spin (slow enough for the
+        // satellite's 0.02 radian line-up window at 60 frames a second).
+        const float m_kSatelliteInterval = 4;
+        const double m_kSatelliteStart = 900;
+        const double m_kSatelliteSpeed = 150;
+        const double m_kSatelliteSpin = 2.2;
+        const int m_kDebrisChunks = 5;
+        const int m_kPickupMissiles = 3;
+        static readonly int[] m_kAlienScores = { Constants.kScore_Green, Constants.kScore_Jaws, Constants.kScore_Robot, Constants.kScore_Tomato };
 
         public Game1(bool pLowMemory)
         {
@@ -218,6 +242,14 @@ namespace aliEnd_Game
             m_bWeaponReady = true;
             m_lMissiles.Clear();
             m_lEffects.Clear();
+            m_lSatellites.Clear();
+            m_lAliens.Clear();
+            m_lPickups.Clear();
+            m_lTextParticles.Clear();
+            m_dMissileKills.Clear();
+            m_iAliensToDeliver = m_level.aliens;
+            m_iAliensKilled = 0;
+            m_fSatelliteTimer = 0;
 
             m_player = new cPlayerObject();
             m_player.init(m_textures.tex_man);
@@ -263,20 +295,199 @@ namespace aliEnd_Game
                 m_fTimeLeft = Math.Max(0, m_fTimeLeft - (float)gameTime.ElapsedGameTime.TotalSeconds);
                 updatePlayer(gameTime);
                 updateFiring();
+                updateAliens(gameTime);
             }
 
             // The world turns beneath the player, who stays drawn at the top.
             m_physics.m_fPlanetRotation = m_player.AngPos - Math.PI;
-            for (int i = 0; i < m_lMissiles.Count; i++)
+            foreach (cMissileObject missile in m_lMissiles)
             {
-                m_physics.Update(gameTime, m_lMissiles[i]);
-                if (!m_lMissiles[i].active)
+                m_physics.Update(gameTime, missile);
+                foreach (cAlienObject alien in m_lAliens)
                 {
-                    missileDied(m_lMissiles[i]);
+                    if (missile.active && alien.active && alien.m_eState != eAlienState.dead && distance(missile, alien) < alien.m_fDangerRadius)
+                    {
+                        hitAlien(missile, alien);
+                    }
+                }
+                if (!missile.active)
+                {
+                    missileDied(missile);
                 }
             }
-            stepAll(m_lEffects, gameTime);
             m_lMissiles.RemoveAll(m => !m.active);
+            stepAll(m_lEffects, gameTime);
+            stepAll(m_lPickups, gameTime);
+            foreach (cInGameObject pickup in m_lPickups)
+            {
+                if (distance(pickup, m_player) < pickup.m_fCollisionRadius)
+                {
+                    pickup.active = false;
+                    m_iMissiles += m_kPickupMissiles;
+                    m_audio.snd_pickup.Play();
+                }
+            }
+            m_lPickups.RemoveAll(p => !p.active);
+            foreach (cTextParticle text in m_lTextParticles)
+            {
+                text.Update(gameTime);
+            }
+            m_lTextParticles.RemoveAll(t => t.m_fAge <= 0);
+        }
+
+        static float distance(cTORVEZA_GameObject a, cTORVEZA_GameObject b)
+        {
+            return Vector2.Distance(new Vector2(a.dest_rect.X, a.dest_rect.Y), new Vector2(b.dest_rect.X, b.dest_rect.Y));
+        }
+
+        /// <summary>
+        /// Satellites bring the level's aliens; aliens walk at the player and cost him a life
+        /// when they reach him, unless he is blinking.
+        /// </summary>
+        void updateAliens(GameTime gameTime)
+        {
+            m_fSatelliteTimer -= (float)gameTime.ElapsedGameTime.TotalSeconds;
+            if (m_iAliensToDeliver > 0 && m_fSatelliteTimer <= 0)
+            {
+                m_fSatelliteTimer = m_kSatelliteInterval;
+                launchSatellite();
+            }
+            if (m_input.spawnPresesed && m_iAliensToDeliver > 0)
+            {
+                m_iAliensToDeliver--;
+                spawnAlien(m_player.AngPos + m_rand.NextDouble() * 2 - 1, m_physics.m_fPlanetWidth + 150);
+            }
+
+            foreach (cSatelliteObject satellite in m_lSatellites)
+            {
+                // Deep inside the planet's disc it is hidden, and holds still.
+                satellite.m_behindPlanet = Math.Abs(satellite.VertPos) < m_physics.m_fPlanetWidth / 2;
+                m_physics.Update(gameTime, satellite);
+                if (satellite.m_queueEject)
+                {
+                    // Past the centre the radius is negative: the alien is on the other side.
+                    spawnAlien(satellite.AngPos + Math.PI, -satellite.VertPos);
+                }
+            }
+            m_lSatellites.RemoveAll(s => !s.active);
+
+            foreach (cAlienObject alien in m_lAliens)
+            {
+                if (alien.m_eState != eAlienState.dead)
+                {
+                    alien.m_iFacing = Math.Sin(m_player.AngPos - alien.AngPos) > 0 ? CONSTANTS.cLEFT : CONSTANTS.cRIGHT;
+                }
+                m_physics.Update(gameTime, alien);
+                if (alien.m_eState == eAlienState.dead && alien.VertPos < m_physics.m_fPlanetWidth && alien.VertVel < 0)
+                {
+                    alien.active = false;
+                }
+                if (alien.m_eState == eAlienState.alive && !m_player.m_bSpawning && distance(alien, m_player) < alien.m_fDangerRadius)
+                {
+                    m_iLives--;
+                    m_player.m_bSpawning = true;
+                    m_player.m_bSpawningTime = m_player.m_kSpawnMax;
+                }
+            }
+            m_lAliens.RemoveAll(a => !a.active);
+        }
+
+        /// <summary>
+        /// A satellite flies in spinning from below the screen, through the planet, and drops
+        /// its alien above the top half, off to one side of the player.
+        /// </summary>
+        void launchSatellite()
+        {
+            m_iAliensToDeliver--;
+            cSatelliteObject satellite = new cSatelliteObject();
+            satellite.init(m_textures.tex_satellite);
+            satellite.AngPos = m_physics.m_fPlanetRotation + (m_rand.Next(2) * 2 - 1) * (0.4 + m_rand.NextDouble() * 0.6);
+            satellite.VertPos = m_kSatelliteStart;
+            satellite.VertVel = -m_kSatelliteSpeed;
+            satellite.Rotation = m_rand.NextDouble() * Math.PI * 2;
+            satellite.RotationRate = m_kSatelliteSpin;
+            m_lSatellites.Add(satellite);
+        }
+
+        internal void spawnAlien(double fAngle, double fVertPos)
+        {
+            cAlienObject alien = new cAlienObject();
+            alien.init(m_level.planet, m_texAliens);
+            alien.AngPos = fAngle;
+            alien.VertPos = fVertPos;
+            alien.VertVel = 100;
+            alien.gravity = true;
+            alien.m_eState = eAlienState.spawning;
+            m_lAliens.Add(alien);
+            m_audio.snd_alien_spawn.Play();
+        }
+
+        /// <summary>
+        /// A robot is damaged first, and stops the missile; any other alien dies, throws up
+        /// debris, may drop a pickup and scores, more for a long shot and less for a short one.
+        /// </summary>
+        void hitAlien(cMissileObject missile, cAlienObject alien)
+        {
+            double fScreenAngle = alien.AngPos - m_physics.m_fPlanetRotation;
+            missile.hitAtLeastOneAlien = true;
+            if (alien.m_eType == eAlienType.alien_robot && !alien.m_bDamaged)
+            {
+                alien.m_bDamaged = true;
+                addParticle(eParticleType.damagedRobot, alien.AngPos, alien.VertPos);
+                missile.active = false;
+                return;
+            }
+
+            alien.m_eState = eAlienState.dead;
+            alien.gravity = true;
+            alien.AngVel = 0;
+            alien.VertVel = 300;
+            m_iAliensKilled++;
+            m_audio.Play_AlienHit(alien.m_eType);
+            explode(fScreenAngle, alien.VertPos + 30);
+            for (int i = 0; i < m_kDebrisChunks; i++)
+            {
+                cDebrisObject debris = new cDebrisObject();
+                debris.init(m_texAliens);
+                debris.AngPos = fScreenAngle;
+                debris.VertPos = alien.VertPos;
+                debris.VertVel = 300 + m_rand.NextDouble() * 300;
+                debris.AngVel = m_rand.NextDouble() - 0.5;
+                debris.RotationRate = (m_rand.NextDouble() - 0.5) * 12;
+                debris.gravity = true;
+                m_lEffects.Add(debris);
+            }
+            if (m_rand.Next(3) == 0)
+            {
+                dropPickup(alien);
+            }
+
+            double fShotAngle = Math.Abs(missile.AngPos - Math.PI);
+            missile.longshot = fShotAngle > m_kLongShotAngle;
+            missile.shortshot = fShotAngle < m_kShortShotAngle;
+            int iPoints = m_kAlienScores[(int)alien.m_eType];
+            if (missile.longshot)
+                iPoints *= Constants.kScore_LongShotMultiplier;
+            else if (missile.shortshot)
+                iPoints = (int)(iPoints * Constants.kScore_ShortShotMultiplier);
+            m_iScore += iPoints;
+
+            int iKills;
+            m_dMissileKills.TryGetValue(missile, out iKills);
+            m_dMissileKills[missile] = ++iKills;
+            string sText = iKills > 1 ? string.Format(GameText.SCORE_COMBO, iKills) : missile.longshot ? GameText.SCORE_LONGSHOT : iPoints.ToString();
+            m_lTextParticles.Add(new cTextParticle(m_fonts.Font1, sText, new Vector2(alien.dest_rect.X, alien.dest_rect.Y - 40), Color.Yellow, 1.5f));
+        }
+
+        public void dropPickup(cAlienObject alien)
+        {
+            cInGameObject pickup = new cInGameObject();
+            pickup.init(m_textures.tex_hud);
+            pickup.AngPos = alien.AngPos;
+            pickup.VertPos = alien.VertPos;
+            pickup.VertVel = 300;
+            pickup.gravity = true;
+            m_lPickups.Add(pickup);
         }
 
         void stepAll<T>(List<T> list, GameTime gameTime) where T : cTORVEZA_GameObject
@@ -418,7 +629,7 @@ namespace aliEnd_Game
             cMissileObject missile = new cMissileObject();
             missile.init(m_textures.tex_hud);
             missile.AngPos = Math.PI;
-            missile.VertPos = m_player.VertPos + 20;
+            missile.VertPos = m_player.VertPos + 10;
             missile.AngVel = m_kMissileSpeed * iDirection;
             missile.VertVel = m_kMissileLift;
             missile.gravity = true;
@@ -436,6 +647,7 @@ namespace aliEnd_Game
 
         void missileDied(cMissileObject missile)
         {
+            m_dMissileKills.Remove(missile);
             m_audio.Play_MissleImpact(missile.hitAtLeastOneAlien);
             explode(missile.AngPos, m_physics.m_fPlanetWidth + 60);
             addParticle(eParticleType.missileCloud, missile.AngPos + m_physics.m_fPlanetRotation, m_physics.m_fPlanetWidth);
@@ -482,6 +694,10 @@ namespace aliEnd_Game
             else
             {
                 m_spriteBatch.Draw(m_textures.tex_starfield, new Rectangle(0, 0, (int)m_physics.m_kActualScreenSize.X, (int)m_physics.m_kActualScreenSize.Y), Color.White);
+                if (m_eGameState == eGameStates.STATE_MAIN_GAME)
+                {
+                    drawSatellites(true);
+                }
                 drawPlanet();
             }
 
@@ -517,8 +733,37 @@ namespace aliEnd_Game
             m_spriteBatch.Draw(tex, new Rectangle((int)(centre.X - size / 2), (int)(centre.Y - size / 2), (int)size, (int)size), Color.White);
         }
 
+        /// <summary>
+        /// Satellites inside the planet's disc pass behind it.
+        /// </summary>
+        void drawSatellites(bool bBehind)
+        {
+            foreach (cSatelliteObject satellite in m_lSatellites)
+            {
+                if ((Math.Abs(satellite.VertPos) < m_physics.m_fPlanetWidth) == bBehind)
+                {
+                    satellite.Draw(m_spriteBatch, Color.White);
+                }
+            }
+        }
+
         void drawLevel()
         {
+            foreach (cInGameObject pickup in m_lPickups)
+            {
+                pickup.Draw(m_spriteBatch, Color.White);
+            }
+            foreach (cAlienObject alien in m_lAliens)
+            {
+                alien.Draw(m_spriteBatch, Color.White);
+                if (alien.m_bRobotFlames)
+                {
+                    // The flames burn ahead of the robot, turning with it.
+                    cTORVEZA_SpriteData flame = m_textures.spr_flames[alien.m_currentSpriteIndex - 22];
+                    Vector2 ahead = Vector2.Transform(new Vector2(-40 * alien.m_iFacing, 0), Matrix.CreateRotationZ((float)alien.Rotation));
+                    m_spriteBatch.Draw(flame.pTexture, (new Vector2(alien.dest_rect.X, alien.dest_rect.Y) + ahead) * m_physics.m_kViewScale.X, flame.src_rect, Color.White, (float)alien.Rotation, flame.center, m_physics.m_kViewScale.X, flame.spFX, 0);
+                }
+            }
             if (m_npc.active)
             {
                 m_npc.Draw(m_spriteBatch, Color.White);
@@ -535,6 +780,11 @@ namespace aliEnd_Game
             {
                 cParticleObject particle = effect as cParticleObject;
                 effect.Draw(m_spriteBatch, particle == null ? Color.White : particle.color * particle.alpha);
+            }
+            drawSatellites(false);
+            foreach (cTextParticle text in m_lTextParticles)
+            {
+                text.Render(m_spriteBatch, m_physics.m_kViewScale);
             }
 
             // The HUD.

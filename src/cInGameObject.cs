@@ -128,6 +128,10 @@ namespace aliEnd_Game
                     }
                 }
             
+            scaled_dest_rect.X = (int)(dest_rect.X * globalPhysics.m_kViewScale.X);
+            scaled_dest_rect.Y = (int)(dest_rect.Y * globalPhysics.m_kViewScale.X);
+            scaled_dest_rect.Width = (int)(dest_rect.Width * globalPhysics.m_kViewScale.X);
+            scaled_dest_rect.Height = (int)(dest_rect.Height * globalPhysics.m_kViewScale.X);
         }
 
 

@@ -72,7 +72,7 @@ namespace aliEnd_Game
             }
             else if (fAgeNorm > 0.4)
             {
-                m_fScale = m_fBaseScale + (3.0f * (fAgeNorm - 0.6f));
+                m_fScale = m_fBaseScale + (3.0f * (fAgeNorm - 0.4f));
             }
             else // 0 - 0.4
             {

@@ -123,16 +123,16 @@ namespace aliEnd_Game.Tests
                 game.Step(45);
                 Assert.True(game.m_bWeaponReady);
                 game.Drag(new Vector2(500, 300), 200);
-                Assert.Equal(2, game.m_lMissiles.Count);
-                Assert.True(game.m_lMissiles[1].AngVel < 0);
+                Assert.Equal(missiles - 2, game.m_iMissiles);
+                cMissileObject last = game.m_lMissiles.Last();
+                Assert.True(last.AngVel < 0);
 
-                cMissileObject first = game.m_lMissiles[0];
                 bool bounced = false;
-                while (game.m_lMissiles.Contains(first))
+                while (game.m_lMissiles.Contains(last))
                 {
-                    double angVel = first.AngVel;
+                    double angVel = last.AngVel;
                     game.Step();
-                    bounced |= first.AngVel != angVel;
+                    bounced |= last.AngVel != angVel;
                 }
                 Assert.True(bounced);
                 Assert.Contains(game.m_lEffects, e => e is cMissileExplosionObject);

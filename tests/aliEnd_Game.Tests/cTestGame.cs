@@ -17,16 +17,18 @@ namespace aliEnd_Game.Tests
     public class cTestGame : Game1
     {
         TimeSpan m_tTotal;
+        static List<cTestGame> m_lKept = new List<cTestGame>();
 
         public cTestGame(bool pLowMemory = false) : base(pLowMemory)
         {
             Microsoft.Xna.Framework.Input.Accelerometer.SetReading(Vector3.Zero);
+            m_lKept.Add(this);
             RunOneFrame();
         }
 
         /// <summary>
-        /// Left undisposed: MonoGame shuts OpenAL down with a game, and it fails to start again
-        /// in the same process.
+        /// Left undisposed, and kept from the finalizer: MonoGame shuts OpenAL down with a game,
+        /// and it fails to start again in the same process.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
