@@ -59,6 +59,8 @@ namespace aliEnd_Game
         public int m_iAliensToDeliver;
         public int m_iAliensKilled;
         public float m_fSatelliteTimer;
+        public renderScoreStateType m_eScoreState;
+        public float m_fTallyTimer;
         Random m_rand = new Random();
 
         /// <summary>
@@ -89,6 +91,8 @@ namespace aliEnd_Game
         const double m_kSatelliteSpin = 2.2;
         const int m_kDebrisChunks = 5;
         const int m_kPickupMissiles = 3;
+        // Seconds between the lines of the level-end tally.
+        const float m_kTallyStep = 0.5f;
         static readonly int[] m_kAlienScores = { Constants.kScore_Green, Constants.kScore_Jaws, Constants.kScore_Robot, Constants.kScore_Tomato };
 
         public Game1(bool pLowMemory)
@@ -148,6 +152,9 @@ namespace aliEnd_Game
                     break;
                 case eGameStates.STATE_MAIN_GAME:
                     updateMainGame(gameTime);
+                    break;
+                case eGameStates.STATE_LEVEL_END:
+                    updateLevelEnd(gameTime);
                     break;
                 case eGameStates.STATE_EXIT:
                     Exit();
@@ -333,6 +340,73 @@ namespace aliEnd_Game
                 text.Update(gameTime);
             }
             m_lTextParticles.RemoveAll(t => t.m_fAge <= 0);
+
+            if (m_eLevelState == renderLevelStateType.playing)
+            {
+                checkLevelEnd();
+            }
+        }
+
+        /// <summary>
+        /// No lives left fails any level; a killAll level succeeds once its aliens are all
+        /// dead and fails when the clock runs out first; a time level succeeds when it does.
+        /// </summary>
+        void checkLevelEnd()
+        {
+            if (m_iLives <= 0)
+                endLevel(renderLevelStateType.fail_lives);
+            else if (m_level.challenge == challengeType.killAll && m_iAliensKilled >= m_level.aliens)
+                endLevel(renderLevelStateType.success);
+            else if (m_fTimeLeft <= 0)
+                endLevel(m_level.challenge == challengeType.time ? renderLevelStateType.success : renderLevelStateType.fail_time);
+        }
+
+        void endLevel(renderLevelStateType eOutcome)
+        {
+            bool bSuccess = eOutcome == renderLevelStateType.success;
+            m_eLevelState = eOutcome;
+            m_eGameState = eGameStates.STATE_LEVEL_END;
+            m_eScoreState = renderScoreStateType.init;
+            m_fTallyTimer = 0;
+            m_audio.Stop_MissleAudio();
+            (bSuccess ? m_audio.snd_levelend_success : m_audio.snd_levelend_fail).Play();
+            m_audio.startMusic(bSuccess ? 5 : 6);
+        }
+
+        int tallyTotal()
+        {
+            return m_iMissiles * Constants.kScore_MissileBonus + (int)m_fTimeLeft * Constants.kScore_TimeBonus + m_iLives * Constants.kScore_LivesBonus;
+        }
+
+        /// <summary>
+        /// After a success the tally counts up a line at a time and adds its total to the score;
+        /// then a tap goes to the next level, or to the front end after the last level or a fail.
+        /// </summary>
+        void updateLevelEnd(GameTime gameTime)
+        {
+            bool bSuccess = m_eLevelState == renderLevelStateType.success;
+            if (bSuccess && m_eScoreState < renderScoreStateType.complete)
+            {
+                m_fTallyTimer += (float)gameTime.ElapsedGameTime.TotalSeconds;
+                if (m_fTallyTimer >= m_kTallyStep)
+                {
+                    m_fTallyTimer = 0;
+                    m_eScoreState++;
+                    if (m_eScoreState == renderScoreStateType.caluculate_score)
+                    {
+                        m_iScore += tallyTotal();
+                    }
+                }
+                return;
+            }
+            if (m_input.tapRegistered || m_input.startPressed)
+            {
+                m_iLevel++;
+                if (bSuccess && m_iLevel < m_levels.m_lLevels.Count)
+                    m_eGameState = eGameStates.STATE_WARP_TO;
+                else
+                    startFrontEnd();
+            }
         }
 
         static float distance(cTORVEZA_GameObject a, cTORVEZA_GameObject b)
@@ -716,6 +790,11 @@ namespace aliEnd_Game
             {
                 drawLevel();
             }
+            else if (m_eGameState == eGameStates.STATE_LEVEL_END)
+            {
+                drawLevel();
+                drawLevelEnd();
+            }
 
             m_spriteBatch.End();
             base.Draw(gameTime);
@@ -796,6 +875,29 @@ namespace aliEnd_Game
             if (m_eLevelState == renderLevelStateType.paused)
             {
                 drawText(GameText.GAME_PAUSED, new Vector2(640, 100), Color.White);
+            }
+        }
+
+        void drawLevelEnd()
+        {
+            string sOutcome = m_eLevelState == renderLevelStateType.success ? GameText.LEVEL_SUCCESS : m_eLevelState == renderLevelStateType.fail_lives ? GameText.LEVEL_FAIL_LIVES : GameText.LEVEL_FAIL_TIME;
+            drawText(sOutcome, new Vector2(640, 250), Color.White);
+            string[] lines =
+            {
+                string.Format(GameText.TALLY_KILLS, m_iAliensKilled),
+                string.Format(GameText.TALLY_BONUS, GameText.TALLY_MISSILES, m_iMissiles, Constants.kScore_MissileBonus, m_iMissiles * Constants.kScore_MissileBonus),
+                string.Format(GameText.TALLY_BONUS, GameText.TALLY_TIME, (int)m_fTimeLeft, Constants.kScore_TimeBonus, (int)m_fTimeLeft * Constants.kScore_TimeBonus),
+                string.Format(GameText.TALLY_BONUS, GameText.TALLY_LIVES, m_iLives, Constants.kScore_LivesBonus, m_iLives * Constants.kScore_LivesBonus),
+                string.Format(GameText.TALLY_TOTAL, m_iScore)
+            };
+            // Each line shows once the tally has reached it.
+            for (int i = 0; i < lines.Length && m_eScoreState >= renderScoreStateType.kills + i; i++)
+            {
+                drawText(lines[i], new Vector2(640, 310 + 45 * i), Color.White);
+            }
+            if (m_eLevelState != renderLevelStateType.success || m_eScoreState == renderScoreStateType.complete)
+            {
+                drawText(GameText.LEVEL_TAP, new Vector2(640, 560), Color.White);
             }
         }
 

@@ -38,5 +38,19 @@ namespace aliEnd_Game
         public const string HUD_MISSILES = "MISSILES {0}";
         public const string HUD_TIME = "TIME {0}";
         public const string GAME_PAUSED = "PAUSED - TAP TO PLAY";
+
+        public const string LEVEL_SUCCESS = "PLANET CLEARED";
+        public const string LEVEL_FAIL_TIME = "OUT OF TIME";
+        public const string LEVEL_FAIL_LIVES = "NO LIVES LEFT";
+        public const string LEVEL_TAP = "TAP TO GO ON";
+        /// <summary>
+        /// Level-end tally formats; a bonus line takes its name, count, points each and sum.
+        /// </summary>
+        public const string TALLY_KILLS = "KILLS {0}";
+        public const string TALLY_BONUS = "{0} {1} x {2} = {3}";
+        public const string TALLY_MISSILES = "MISSILES";
+        public const string TALLY_TIME = "TIME";
+        public const string TALLY_LIVES = "LIVES";
+        public const string TALLY_TOTAL = "TOTAL {0}";
     }
 }
