@@ -184,6 +184,7 @@ namespace aliEnd_Game
             m_eGameState = eGameStates.STATE_FRONT_END;
             m_ePlanet = planetTypes.menu;
             m_bShowAbout = false;
+            m_audio.Stop_MissleAudio();
             m_audio.startMusic(0);
         }
 
