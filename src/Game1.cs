@@ -306,14 +306,12 @@ namespace aliEnd_Game
                 updateAliens(gameTime);
             }
 
-            // The world turns beneath the player, who stays drawn at the top.
-            m_physics.m_fPlanetRotation = m_player.AngPos - Math.PI;
             foreach (cMissileObject missile in m_lMissiles)
             {
                 m_physics.Update(gameTime, missile);
                 foreach (cAlienObject alien in m_lAliens)
                 {
-                    if (missile.active && alien.active && alien.m_eState != eAlienState.dead && distance(missile, alien) < alien.m_fDangerRadius)
+                    if (missile.active && alien.m_eState != eAlienState.dead && distance(missile, alien) < alien.m_fDangerRadius)
                     {
                         hitAlien(missile, alien);
                     }
@@ -646,6 +644,8 @@ namespace aliEnd_Game
             }
 
             m_physics.Update(gameTime, p);
+            // The world turns beneath the player, who stays drawn at the top.
+            m_physics.m_fPlanetRotation = p.AngPos - Math.PI;
 
             if (!p.m_bPlayerOnGround && p.VertPos <= m_physics.m_fPlanetWidth && p.VertVel < 0)
             {
