@@ -802,7 +802,8 @@ namespace aliEnd_Game
         }
 
         /// <summary>
-        /// The menu planet, or the level's, centred on the origin at the surface radius.
+        /// The menu planet, or the level's turned by the world's rotation, centred on the origin at
+        /// the surface radius.
         /// </summary>
         void drawPlanet()
         {
@@ -810,7 +811,8 @@ namespace aliEnd_Game
             Texture2D tex = planets[Math.Max(0, (int)m_ePlanet)];
             float size = m_physics.m_fPlanetWidth * 2 * m_physics.m_kViewScale.X;
             Vector2 centre = m_physics.m_kOriginOffset * m_physics.m_kViewScale.X;
-            m_spriteBatch.Draw(tex, new Rectangle((int)(centre.X - size / 2), (int)(centre.Y - size / 2), (int)size, (int)size), Color.White);
+            float rotation = m_ePlanet == planetTypes.menu ? 0 : (float)m_physics.m_fPlanetRotation;
+            m_spriteBatch.Draw(tex, new Rectangle((int)centre.X, (int)centre.Y, (int)size, (int)size), null, Color.White, rotation, new Vector2(tex.Width, tex.Height) / 2, SpriteEffects.None, 0);
         }
 
         /// <summary>

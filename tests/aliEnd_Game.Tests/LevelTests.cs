@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
@@ -57,6 +58,22 @@ namespace aliEnd_Game.Tests
                 Assert.True(game.m_player.AngVel < 0);
                 Assert.True(game.m_physics.m_fPlanetRotation < rotation - 0.5);
                 Assert.Equal(640, game.m_player.dest_rect.X);
+
+                // A red mark at the top of the moon's picture turns with the surface, and stands
+                // where a surface object at angle pi is placed.
+                Texture2D marked = new Texture2D(game.GraphicsDevice, 64, 64);
+                Color[] texels = Enumerable.Repeat(Color.Gray, 64 * 64).ToArray();
+                for (int i = 0; i < 8 * 64; i++)
+                    texels[i] = i % 64 >= 28 && i % 64 < 36 ? Color.Red : Color.Gray;
+                marked.SetData(texels);
+                game.m_textures.tex_planet1 = marked;
+                game.Step();
+                int width = game.GraphicsDevice.PresentationParameters.BackBufferWidth;
+                Color[] screen = new Color[width * game.GraphicsDevice.PresentationParameters.BackBufferHeight];
+                game.GraphicsDevice.GetBackBufferData(screen);
+                double a = Math.PI - game.m_physics.m_fPlanetRotation;
+                Vector2 mark = game.m_physics.m_kOriginOffset + (game.m_physics.m_fPlanetWidth - 10) * new Vector2((float)Math.Sin(a), (float)Math.Cos(a));
+                Assert.Equal(Color.Red, screen[(int)mark.Y * width + (int)mark.X]);
 
                 Microsoft.Xna.Framework.Input.Accelerometer.SetReading(Vector3.Zero);
                 game.Step(90);
