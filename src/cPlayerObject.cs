@@ -141,7 +141,7 @@ namespace aliEnd_Game
                     m_fAnimationStepElapsed = 0;
 
                     // Run-right cycle wraps from 12 back to 0; run-left below wraps from 24 back
-                    // to 12.
+                    // to 12, and starts at 12 from a run-right frame.
                     if (m_currentSpriteIndex >= 12)
                     {
                         m_currentSpriteIndex = 0;
@@ -157,7 +157,7 @@ namespace aliEnd_Game
                     m_currentSpriteIndex++;
                     m_fAnimationStepElapsed = 0;
 
-                    if (m_currentSpriteIndex >= 24)
+                    if (m_currentSpriteIndex >= 24 || m_currentSpriteIndex < 12)
                     {
                         m_currentSpriteIndex = 12;
                     }

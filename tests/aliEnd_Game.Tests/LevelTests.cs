@@ -100,6 +100,16 @@ namespace aliEnd_Game.Tests
                 Assert.Equal(effects + 1, game.m_lEffects.Count);
                 game.Step(60);
                 Assert.Equal(ePlayerState.runRight, game.m_player.m_eState);
+
+                // Sliding slower than a skid while facing right, then running left, goes straight
+                // to the run-left frames.
+                game.HoldKeys();
+                game.Step(20);
+                Assert.Equal(8, game.m_player.m_currentSpriteIndex);
+                game.HoldKeys(Keys.Left);
+                game.Step(5);
+                Assert.Equal(ePlayerState.runLeft, game.m_player.m_eState);
+                Assert.InRange(game.m_player.m_currentSpriteIndex, 12, 23);
                 game.HoldKeys();
             }
         }
