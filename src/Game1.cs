@@ -459,7 +459,7 @@ namespace aliEnd_Game
                 {
                     m_iLives--;
                     m_player.m_bSpawning = true;
-                    m_player.m_bSpawningTime = m_player.m_kSpawnMax;
+                    m_player.m_fSpawningTime = m_player.m_kSpawnMax;
                 }
             }
             m_lAliens.RemoveAll(a => !a.active);
@@ -588,7 +588,7 @@ namespace aliEnd_Game
                 m_npc.active = false;
                 m_physics.Update(gameTime, m_player);
                 m_player.m_bSpawning = true;
-                m_player.m_bSpawningTime = m_player.m_kSpawnMax;
+                m_player.m_fSpawningTime = m_player.m_kSpawnMax;
                 m_eLevelState = renderLevelStateType.playing;
             }
         }

@@ -13,11 +13,11 @@ namespace aliEnd_Game
     {
         public double TarAngVel;
         /// <summary>
-        /// The spawn blink ends when m_bSpawningTime counts down to zero or below; it is set
+        /// The spawn blink ends when m_fSpawningTime counts down to zero or below; it is set
         /// elsewhere and never reset here.
         /// </summary>
         public Boolean m_bSpawning;     // spawning state of player
-        public float m_bSpawningTime;
+        public float m_fSpawningTime;
         public float alpha;
 
         public float m_kSpawnMax = 2;
@@ -98,8 +98,8 @@ namespace aliEnd_Game
             m_fIdleTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
             m_fRunningTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
             m_fAnimationStepElapsed += (float)gameTime.ElapsedGameTime.TotalSeconds;
-            m_bSpawningTime -= (float)gameTime.ElapsedGameTime.TotalSeconds;
-            if (m_bSpawningTime <= 0)
+            m_fSpawningTime -= (float)gameTime.ElapsedGameTime.TotalSeconds;
+            if (m_fSpawningTime <= 0)
             {
                 m_bSpawning = false;
             }
@@ -108,7 +108,7 @@ namespace aliEnd_Game
             {
                 // Alpha = (cos(t / m_kSpawnMax * 4pi) + 1) / 2. With m_kSpawnMax 2, a 2-second
                 // spawn fades out and in twice, reaching 1 at t = 2, 1 and 0.
-                alpha = ((float)Math.Cos((m_bSpawningTime / m_kSpawnMax) * 3.141592653589793 * 4) + 1) / 2;
+                alpha = ((float)Math.Cos((m_fSpawningTime / m_kSpawnMax) * 3.141592653589793 * 4) + 1) / 2;
             }
             else
             {
