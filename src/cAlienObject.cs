@@ -79,10 +79,10 @@ namespace aliEnd_Game
         /// </summary>
         public void init(int planetType, Texture2D tex)
         {
-            // rows (y), first row (x) and columns (width) of the sprite sheet
-            int y = 2;
-            int x = 0;  // zero unless we use a the last sheet
-            int width = 8;
+            // rows, first row and columns of the sprite sheet
+            int rows = 2;
+            int firstRow = 0;  // zero unless we use a the last sheet
+            int columns = 8;
 
             m_bDamaged = false;
 
@@ -105,19 +105,19 @@ namespace aliEnd_Game
             switch (m_eType) {
                 case eAlienType.alien_green:
                     m_fDangerRadius = 30;
-                    y = 1; 
-                    x = 0;
+                    rows = 1; 
+                    firstRow = 0;
                     break;
                 case eAlienType.alien_tomato:
                     m_fDangerRadius = 35;
-                    y = 1;
-                    x = 1;
+                    rows = 1;
+                    firstRow = 1;
                     m_fMaxVelocity = 0.2f;
                     break;
                 case eAlienType.alien_jaws:
                     m_fDangerRadius = 25;
-                    y = 5;
-                    x = 2;
+                    rows = 5;
+                    firstRow = 2;
                     m_iAnimWalkStart = 0;
                     m_iAnimWalkEnd = 27;
                     m_iAnimFrameSpawn = 27;
@@ -128,8 +128,8 @@ namespace aliEnd_Game
                     break;
                 case eAlienType.alien_robot:
                     m_fDangerRadius = 25;
-                    y = 6;
-                    width = 8;
+                    rows = 6;
+                    columns = 8;
                     m_iAnimWalkStart = 1;
                     m_iAnimWalkEnd = 42;
                     m_iAnimFrameSpawn=0;
@@ -148,11 +148,11 @@ namespace aliEnd_Game
 
 
             
-            // Loads y rows starting at row x, each 8 frames of 60x60. For example, jaws loads rows
+            // Loads rows from firstRow on, each 8 frames of 60x60. For example, jaws loads rows
             // 2-6, which is 40 frames; the robot loads rows 0-5, which is 48.
-            for (int i = x; i < (y+x); i++)
+            for (int i = firstRow; i < (rows+firstRow); i++)
             {
-                for (int ii = 0; ii < width; ii++)
+                for (int ii = 0; ii < columns; ii++)
                 {
                     cTORVEZA_SpriteData sd = new cTORVEZA_SpriteData();
 
