@@ -57,11 +57,11 @@ namespace aliEnd_Game
             m_vOrigin = m_Font.MeasureString(m_sText) / 2;
 
             // fade with age
-            m_color.A = (byte)((double)255 * (m_fAge / m_fAgeMax));    //alpha effect
+            m_color.A = (byte)(255 * (m_fAge / m_fAgeMax));    //alpha effect
 
             // Scale curve with base scale 1.5: 1.5 at age 1.0, rising to 2.1 by 0.8, held at 2.1
             // until 0.6, then falling linearly to 1.5 at 0.4 and snapping to 1.05 below that.
-            float fAgeNorm = (float)m_fAge / (float)m_fAgeMax;
+            float fAgeNorm = (float)m_fAge / m_fAgeMax;
             if (fAgeNorm > 0.8)
             {
                 m_fScale = m_fBaseScale + (3.0f * (1.0f - fAgeNorm));
