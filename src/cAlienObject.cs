@@ -47,7 +47,7 @@ namespace aliEnd_Game
             //an animation requires an elapsed time (time since last frame animated, a max time
             //( how long between frames, anim speed) and a sprite index (what frame we are on)
             m_fAnimationStepElapsed = 0;
-            m_fAnimationStepMax = (float)(0.15);
+            m_fAnimationStepMax = 0.15f;
             
             m_iAnimWalkStart = 0;
             m_iAnimWalkEnd = 4;
@@ -123,7 +123,7 @@ namespace aliEnd_Game
                     m_iAnimFrameSpawn = 27;
                     m_iAnimFrameDead = 8;
                     m_iAggressionIndex = 40;
-                    m_fAnimationStepMax = (float)(0.1); // normally 0.15
+                    m_fAnimationStepMax = 0.1f; // normally 0.15
                     m_fMaxVelocity = 0.15f;
                     break;
                 case eAlienType.alien_robot:
@@ -138,7 +138,7 @@ namespace aliEnd_Game
                     // 28 + 20 = 48, larger than every walk frame (1-41), so the shown code never
                     // reaches this index.
                     m_iRobotFlamesIndex = 28+20;
-                    m_fAnimationStepMax = (float)(0.15);
+                    m_fAnimationStepMax = 0.15f;
                     m_fMaxVelocity = 0.2f;
                     break;
                 default:
@@ -286,7 +286,7 @@ namespace aliEnd_Game
             dest_rect.Y = (int)(VertPos * (float)Math.Cos(a) + globalPhysics.m_kOriginOffset.Y);
             
             if(m_eState != eAlienState.dead) {
-                Rotation = -a + 3.1415926f; // set rotation but not while dead
+                Rotation = -a + Math.PI; // set rotation but not while dead
             }
             /// check if alien is alive
             if (m_eState == eAlienState.alive)
@@ -342,8 +342,8 @@ namespace aliEnd_Game
                             cuspPos = 1 - Math.Cos(cuspPos);
                             cuspPos *= 0.5;
                             cuspPos *= 0.25;
-                            cuspPos *= (2 * 3.141592653589793);
-                            cuspPos += (3.141592653589793 / 2) * Math.Floor(m_iRollCounter / 10d);
+                            cuspPos *= (2 * Math.PI);
+                            cuspPos += (Math.PI / 2) * Math.Floor(m_iRollCounter / 10d);
                             Rotation -= m_iFacing * cuspPos; // roll around
                             AngVel = 0.05f * m_iFacing;
                         }

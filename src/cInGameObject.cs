@@ -90,7 +90,7 @@ namespace aliEnd_Game
 
             dest_rect.X = (int)(VertPos * (float)Math.Sin(a) + globalPhysics.m_kOriginOffset.X);
             dest_rect.Y = (int)(VertPos * (float)Math.Cos(a) + globalPhysics.m_kOriginOffset.Y);
-            Rotation = -a + 3.1415926f;
+            Rotation = -a + Math.PI;
 
             
 

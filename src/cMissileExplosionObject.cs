@@ -96,7 +96,7 @@ namespace aliEnd_Game
             dest_rect.Y = (int)((float)Math.Cos(adjustedAngle) * VertPos + globalPhysics.m_kOriginOffset.Y);
 
             // Rotating by pi minus the angle points the sprite outward from the planet centre.
-            Rotation = -adjustedAngle + (float)Math.PI;
+            Rotation = -adjustedAngle + Math.PI;
 
 
             animate(gameTime);

@@ -102,7 +102,7 @@ namespace aliEnd_Game
             double tempJumpSpeed = globalPhysics.m_kJumpVelocity; 
             if (AngVel < 0)
             {
-                Rotation = -AngPos + 3.1415926f;
+                Rotation = -AngPos + Math.PI;
                 // Tilts up to 45 degrees (2pi/8) when VertVel equals the jump velocity, nose
                 // following the arc. The sign flips with direction because of the vertical flip
                 // below.
@@ -110,7 +110,7 @@ namespace aliEnd_Game
             }
             else
             {
-                Rotation = -AngPos - 3.1415926f;
+                Rotation = -AngPos - Math.PI;
                 Rotation += (VertVel / tempJumpSpeed) * (2 * Math.PI / 8);
             }
 

@@ -90,7 +90,7 @@ namespace aliEnd_Game
             dest_rect.Y = (int)((float)Math.Cos(adjustedAngle) * VertPos + globalPhysics.m_kOriginOffset.Y);
 
             // Pi minus the angle points the flash outward, the same as the explosion.
-            Rotation = -adjustedAngle + (float)Math.PI;
+            Rotation = -adjustedAngle + Math.PI;
 
 
             animate(gameTime);

@@ -47,7 +47,7 @@ namespace aliEnd_Game
             gravity = true;
             // Pi puts the figure at the bottom of the circle, where sin is 0 and cos is -1, so it
             // falls straight down the screen's vertical axis.
-            AngPos = 3.1415926f;
+            AngPos = Math.PI;
 
             active = true;
 
@@ -144,7 +144,7 @@ namespace aliEnd_Game
             scaled_dest_rect.Height = (int)(dest_rect.Height * globalPhysics.m_kViewScale.X);
 
             // -pi + pi gives a rotation of 0, so the sprite is drawn upright.
-            Rotation = (float)-ap + 3.1415926f;
+            Rotation = -ap + Math.PI;
 
             // UPDATE ANIMATION
             animate(gameTime);

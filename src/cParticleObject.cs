@@ -70,7 +70,7 @@ namespace aliEnd_Game
 
             dest_rect.X = (int)(VertPos * (float)Math.Sin(a) + globalPhysics.m_kOriginOffset.X);
             dest_rect.Y = (int)(VertPos * (float)Math.Cos(a) + globalPhysics.m_kOriginOffset.Y);
-            Rotation = -a + 3.1415926f;
+            Rotation = -a + Math.PI;
             
             // DETERMINE PARTICLE DIRECT FROM ANGULAR VELOCITY
            // MAKE SURE ROTATION POINTS IN DIRECTION OF ANGULAR VELOCITY
@@ -78,11 +78,11 @@ namespace aliEnd_Game
             {
                 // A rotation of plus or minus pi differs by a full turn, so both branches draw the
                 // same angle.
-                Rotation = -a + 3.1415926f;
+                Rotation = -a + Math.PI;
             }
             else
             {
-                Rotation = -a - 3.1415926f;
+                Rotation = -a - Math.PI;
             }
           
             if (age > lifeSpan)

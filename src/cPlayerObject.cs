@@ -108,7 +108,7 @@ namespace aliEnd_Game
             {
                 // Alpha = (cos(t / m_kSpawnMax * 4pi) + 1) / 2. With m_kSpawnMax 2, a 2-second
                 // spawn fades out and in twice, reaching 1 at t = 2, 1 and 0.
-                alpha = ((float)Math.Cos((m_fSpawningTime / m_kSpawnMax) * 3.141592653589793 * 4) + 1) / 2;
+                alpha = ((float)Math.Cos((m_fSpawningTime / m_kSpawnMax) * Math.PI * 4) + 1) / 2;
             }
             else
             {
@@ -253,7 +253,7 @@ namespace aliEnd_Game
             scaled_dest_rect.Height = (int)(dest_rect.Height * globalPhysics.m_kViewScale.X);
             
 
-            Rotation = (float)-ap + 3.1415926f;
+            Rotation = -ap + Math.PI;
 
             // UPDATE ANIMATION
             animate(gameTime);
