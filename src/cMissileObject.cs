@@ -94,24 +94,21 @@ namespace aliEnd_Game
 
             // The planet's rotation is not subtracted here, so AngPos is treated as a screen
             // angle.
-            double a = AngPos;
+            dest_rect.X = (int)(VertPos * (float)Math.Sin(AngPos) + globalPhysics.m_kOriginOffset.X);
+            dest_rect.Y = (int)(VertPos * (float)Math.Cos(AngPos) + globalPhysics.m_kOriginOffset.Y);
 
-            dest_rect.X = (int)(VertPos * (float)Math.Sin(a) + globalPhysics.m_kOriginOffset.X);
-            dest_rect.Y = (int)(VertPos * (float)Math.Cos(a) + globalPhysics.m_kOriginOffset.Y);
-
-            double tempJumpSpeed = globalPhysics.m_kJumpVelocity; 
             if (AngVel < 0)
             {
                 Rotation = -AngPos + Math.PI;
                 // Tilts up to 45 degrees (2pi/8) when VertVel equals the jump velocity, nose
                 // following the arc. The sign flips with direction because of the vertical flip
                 // below.
-                Rotation -= (VertVel / tempJumpSpeed) * (2 * Math.PI / 8);
+                Rotation -= (VertVel / globalPhysics.m_kJumpVelocity) * (2 * Math.PI / 8);
             }
             else
             {
                 Rotation = -AngPos - Math.PI;
-                Rotation += (VertVel / tempJumpSpeed) * (2 * Math.PI / 8);
+                Rotation += (VertVel / globalPhysics.m_kJumpVelocity) * (2 * Math.PI / 8);
             }
 
 

@@ -83,14 +83,11 @@ namespace aliEnd_Game
 
         public override void postPhysics(GameTime gameTime, cTORVEZA_GameObjectPhysics globalPhysics)
         {
-            double adjustedAngle = AngPos;
-
-
-            dest_rect.X = (int)((float)Math.Sin(adjustedAngle) * VertPos + globalPhysics.m_kOriginOffset.X);
-            dest_rect.Y = (int)((float)Math.Cos(adjustedAngle) * VertPos + globalPhysics.m_kOriginOffset.Y);
+            dest_rect.X = (int)((float)Math.Sin(AngPos) * VertPos + globalPhysics.m_kOriginOffset.X);
+            dest_rect.Y = (int)((float)Math.Cos(AngPos) * VertPos + globalPhysics.m_kOriginOffset.Y);
 
             // Pi minus the angle points the flash outward, the same as the explosion.
-            Rotation = -adjustedAngle + Math.PI;
+            Rotation = -AngPos + Math.PI;
 
 
             animate(gameTime);

@@ -68,7 +68,6 @@ namespace aliEnd_Game
                 for (int ii = 0; ii < 6; ii++)
                 {
                     cTORVEZA_SpriteData sd = new cTORVEZA_SpriteData();
-                    sd = new cTORVEZA_SpriteData();
                     sd.pTexture = tex;
                     sd.src_rect.X = ii * 81;
                     sd.src_rect.Y = i * 82;

@@ -163,24 +163,18 @@ namespace aliEnd_Game
 					}
 				}
 				
-				// count always equals i here, so each of the 8 flame frames is the cell in column
-				// i of the seventh 60 pixel row (y=360) of tex_alien4.
-				int count = 0;
+				// Each of the 8 flame frames is the cell in column i of the seventh 60 pixel row
+				// (y=360) of tex_alien4.
 				for (int i = 0; i < 8; i++) 
                 {
-                    if (count < 8) 
-                    {
-						spr_flames[count] = new cTORVEZA_SpriteData();
-                        spr_flames[count].pTexture = tex_alien4;
-                        spr_flames[count].src_rect.X = i *  60;
-                        spr_flames[count].src_rect.Y = 6 * 60;
-                        spr_flames[count].src_rect.Width = 60;
-                        spr_flames[count].src_rect.Height = 60;
-                        spr_flames[count].center = new Vector2(30, 30);
-                        spr_flames[count].spFX = SpriteEffects.None;
-                    
-                    }
-                    count++;
+                    spr_flames[i] = new cTORVEZA_SpriteData();
+                    spr_flames[i].pTexture = tex_alien4;
+                    spr_flames[i].src_rect.X = i *  60;
+                    spr_flames[i].src_rect.Y = 6 * 60;
+                    spr_flames[i].src_rect.Width = 60;
+                    spr_flames[i].src_rect.Height = 60;
+                    spr_flames[i].center = new Vector2(30, 30);
+                    spr_flames[i].spFX = SpriteEffects.None;
                 }	
 				
 				break;
