@@ -105,8 +105,7 @@ namespace aliEnd_Game
 
             if (loopCounter == 23)
             {
-                // Five files, death1-1 to death1-5. Play_AlienHit picks one with rand.Next(5), so
-                // the file count and that bound must stay equal.
+                // Five files, death1-1 to death1-5; Play_AlienHit picks one of those loaded.
                 for (int i = 0; i < 5; i++)
                 {
                     SoundEffect sndDeath = p_Content.Load<SoundEffect>(strAssetNameEffects + "deaths\\death1-" + (i + 1));
@@ -115,7 +114,7 @@ namespace aliEnd_Game
             }
             if (loopCounter == 24)
             {
-                // Six files, death2-1 to death2-6, matched by rand.Next(6) in Play_AlienHit.
+                // Six files, death2-1 to death2-6.
                 for (int i = 0; i < 6; i++)
                 {
                     SoundEffect sndDeath = p_Content.Load<SoundEffect>(strAssetNameEffects + "deaths\\death2-" + (i + 1));
@@ -184,17 +183,17 @@ namespace aliEnd_Game
             if (p_alienType == eAlienType.alien_green)
             {
 
-                // rand.Next(5) returns 0 to 4. If step 23 has not run, the list is empty and the
-                // indexer throws ArgumentOutOfRangeException.
-                snd_alien1_death[rand.Next(5)].Play();
+                // If step 23 has not run, the list is empty and the indexer throws
+                // ArgumentOutOfRangeException.
+                snd_alien1_death[rand.Next(snd_alien1_death.Count)].Play();
             }
             else if (p_alienType == eAlienType.alien_jaws)
             {
-                snd_alien2_death[rand.Next(6)].Play();
+                snd_alien2_death[rand.Next(snd_alien2_death.Count)].Play();
             }
             else
             {
-                snd_alien1_death[rand.Next(5)].Play();
+                snd_alien1_death[rand.Next(snd_alien1_death.Count)].Play();
             }
         }
         public void Play_MissleImpact(bool p_hitAlien)
