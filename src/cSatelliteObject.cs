@@ -38,14 +38,14 @@ namespace aliEnd_Game
         {
             // Builds a 6 by 6 grid of 70x140 frames, row-major, so frame index = row * 6 + column;
             // e.g. frame 8 is at X 140, Y 140.
-            for (int w = 0; w < 6; w++)
+            for (int h = 0; h < 6; h++)
             {
-                for (int h = 0; h < 6; h++)
+                for (int w = 0; w < 6; w++)
                 {
                     cTORVEZA_SpriteData newSprite = new cTORVEZA_SpriteData();
 
-                    newSprite.src_rect.X = h * 70;
-                    newSprite.src_rect.Y = w * 140;
+                    newSprite.src_rect.X = w * 70;
+                    newSprite.src_rect.Y = h * 140;
                     newSprite.src_rect.Width = 70;
                     newSprite.src_rect.Height = 140;
 
