@@ -135,8 +135,8 @@ namespace aliEnd_Game
                     m_iAnimFrameSpawn=0;
                     m_iAnimFrameDead = 42;
                     m_iAggressionIndex = 7;
-                    // 28 + 20 = 48, larger than every walk frame (1-41), so the shown code never
-                    // reaches this index.
+                    // 28 + 20 = 48, larger than every walk frame (1-41), so a walk never reaches
+                    // this index.
                     m_iRobotFlamesIndex = 28+20;
                     m_fAnimationStepMax = 0.15f;
                     m_fMaxVelocity = 0.2f;
